@@ -1,6 +1,8 @@
 using UnityEngine;
 using ObveZa.Basic;
 
+using GameObject = UnityEngine.GameObject;
+
 namespace ObveZa.MonoBehaviour.Camera {
 	[ExecuteInEditMode]
 	public class UIRoot : UnityEngine.MonoBehaviour {
