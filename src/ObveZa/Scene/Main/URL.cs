@@ -9,5 +9,6 @@ namespace ObveZa.Scene.Main
 		public const string UpdateUserStatus = "http://203.0.113.10:8080/superninjaweb/rest/user/updateUserStatus";
 		public const string InsertUserLogin = "http://203.0.113.10:8080/superninjaweb/rest/history/insertUserLogin";
 		public const string InsertUserAction = "http://203.0.113.10:8080/superninjaweb/rest/history/insertUserAction";
+		public const string InsertUserScore = "http://203.0.113.10:8080/superninjaweb/rest/ranking/insertUserScore";
 	}
 }
