@@ -264,7 +264,7 @@ public class Player : MonoBehaviour
 
                     if ((centerBRight - left) < 30f)
                     {
-                        hit.transform.SetLocalPositionX(centerBLeft + (hit.size.x * 0.5f));
+                        hit.transform.SetLocalPositionX(centerBRight + (hit.size.x * 0.5f));
                     }
                 }
 

@@ -40,8 +40,8 @@ namespace Cross.NGUI {
 			switch (targetSprite.pivot) {
 				// A Center pivot zeroes z as well; the other cases keep the current z.
 				case UIWidget.Pivot.Center: targetCollider.center = Vector3.zero; break;
-				case UIWidget.Pivot.Top: targetCollider.center = new Vector3(targetCollider.size.x * 0.0f, -0.5f, targetCollider.center.z); break;
-				case UIWidget.Pivot.Bottom: targetCollider.center = new Vector3(targetCollider.size.x * 0.0f, +0.5f, targetCollider.center.z); break;
+				case UIWidget.Pivot.Top: targetCollider.center = new Vector3(targetCollider.size.x * 0.0f, targetCollider.size.y *-0.5f, targetCollider.center.z); break;
+				case UIWidget.Pivot.Bottom: targetCollider.center = new Vector3(targetCollider.size.x * 0.0f, targetCollider.size.y * 0.5f, targetCollider.center.z); break;
 				case UIWidget.Pivot.Left: targetCollider.center = new Vector3(targetCollider.size.x * 0.5f, +0.0f, targetCollider.center.z); break;
 				case UIWidget.Pivot.Right: targetCollider.center = new Vector3(targetCollider.size.x *-0.5f, +0.0f, targetCollider.center.z); break;
 				case UIWidget.Pivot.TopLeft: targetCollider.center = new Vector3(targetCollider.size.x * 0.5f, targetCollider.size.y *-0.5f, targetCollider.center.z); break;
