@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: only what the game's scripts call, and Engine.RunFrame, which does
-// the engine's loop. Not Unity: nothing is drawn, there is no physics, no rotation and no scene file.
+// the engine's loop. Not Unity: nothing is drawn, there is no physics, no rotation and no scene file,
+// and the behaviours of an inactive object still run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
