@@ -214,6 +214,8 @@ public class Player : MonoBehaviour
                 && left <= centerBRight
                 && bottom <= centerBTop)
             {
+                bool isHitVertical = false;
+
                 // A speed of exactly zero, for example after landing on the road, takes the rising
                 // branch.
                 if (speed < 0f)
@@ -228,6 +230,7 @@ public class Player : MonoBehaviour
                         ModeChange(Player.Mode.Run);
 
                         speed = 0f;
+                        isHitVertical = true;
                     }
                 }
                 else
@@ -238,12 +241,13 @@ public class Player : MonoBehaviour
                     {
                         hit.transform.SetLocalPositionY(centerBBottom + (hit.size.y * -0.9f));
                         speed = 0f;
+                        isHitVertical = true;
                     }
                 }
 
 
                 // Once the vertical contact is resolved, no sideways push is applied.
-                if (speed == 0f)
+                if (isHitVertical)
                 {
                     return true;
                 }

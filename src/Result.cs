@@ -67,7 +67,7 @@ public class Result : MonoBehaviour
 			{
 				newRecord.gameObject.SetActive(true);
 			}
-			else if(endless.recordList[0].score < score)
+			else if(endless.recordList[0].score < (int)score)
 			{
 				newRecord.gameObject.SetActive(true);
 			}

@@ -108,15 +108,17 @@ public class GameTests
         Assert.Equal(Player.Mode.Run, scene.player.mode);
     }
 
-    // The player falls beside a block that reaches 70 above its feet: the block pushes it aside.
+    // The player, falling or standing on the road, runs into a block that reaches 70 above its feet:
+    // the block pushes it aside.
     [Theory]
-    [InlineData(-480f, 0f, -100f - 36f)]
-    [InlineData(480f, -240f, -140f + 30f)]
-    public void Player_IsPushedAsideByABlockInTheDirectionItMoves(float blockSpeed, float blockX, float x)
+    [InlineData(-480f, 0f, 80f, -100f - 36f)]
+    [InlineData(480f, -240f, 80f, -140f + 30f)]
+    [InlineData(-480f, 0f, -253.75f, -100f - 36f)]
+    public void Player_IsPushedAsideByABlockInTheDirectionItMoves(float blockSpeed, float blockX, float y, float x)
     {
         scene.blockSpawner.moveSpeed = new SpeedPerTime(1f, blockSpeed);
-        AddBlock(blockX, 100f);
-        Place(-120f, 80f);
+        AddBlock(blockX, y + 20f);
+        Place(-120f, y);
         scene.RunFrame();
 
         Assert.Equal(x, scene.player.transform.localPosition.x, 3);
@@ -225,6 +227,8 @@ public class GameTests
         {
             new SpriteAnimation.Status { tag = "Run", baseName = "run", indexRange = new Point { x = 1, y = 2 } },
         };
+        // A tag with no entry, before any state is set, leaves the sprite as it is.
+        animation.Set("Up");
         List<string> names = new List<string>();
         for (int i = 0; i < 3; i++)
         {

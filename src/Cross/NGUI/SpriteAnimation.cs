@@ -83,6 +83,7 @@ namespace Cross.NGUI {
 					break;
 				}
 			}
+			if (currentStatus == null) return;
 			// Restarts from the first frame and resets the timer, even if this tag is already
 			// playing.
 			index = currentStatus.indexRange.x;
