@@ -192,10 +192,10 @@ public class Player : MonoBehaviour
             top = bottom + hit.size.y;
         }
 
-        float centerBLeft = 0f;
-        float centerBRight = 0f;
-        float centerBBottom = 0f;
-        float centerBTop = 0f;
+        float blockLeft = 0f;
+        float blockRight = 0f;
+        float blockBottom = 0f;
+        float blockTop = 0f;
 
         // Only the first overlapping block is handled, because every overlap path returns.
         for (int i = 0, max = blockSpawner.blockList.Count; i < max; i++)
@@ -204,15 +204,15 @@ public class Player : MonoBehaviour
 
             Block block = blockSpawner.blockList[i];
 
-            centerBLeft = block.hit.transform.localPosition.x + block.hit.center.x + block.hit.size.x * -0.5f;
-            centerBRight = centerBLeft + block.hit.size.x;
-            centerBBottom = block.hit.transform.localPosition.y + block.hit.center.y + block.hit.size.y * -0.5f;
-            centerBTop = centerBBottom + block.hit.size.y;
+            blockLeft = block.hit.transform.localPosition.x + block.hit.center.x + block.hit.size.x * -0.5f;
+            blockRight = blockLeft + block.hit.size.x;
+            blockBottom = block.hit.transform.localPosition.y + block.hit.center.y + block.hit.size.y * -0.5f;
+            blockTop = blockBottom + block.hit.size.y;
 
-            if (right >= centerBLeft
-                && top >= centerBBottom
-                && left <= centerBRight
-                && bottom <= centerBTop)
+            if (right >= blockLeft
+                && top >= blockBottom
+                && left <= blockRight
+                && bottom <= blockTop)
             {
                 bool isHitVertical = false;
 
@@ -222,11 +222,11 @@ public class Player : MonoBehaviour
                 {
                     // 落下時
 
-                    if ((centerBTop - bottom) < 30f)
+                    if ((blockTop - bottom) < 30f)
                     {
                         // Landing happens only when the overlap is under 30 units; a deeper
                         // overlap counts as side contact instead.
-                        hit.transform.SetLocalPositionY((centerBTop + (hit.size.y * -0.1f)));
+                        hit.transform.SetLocalPositionY((blockTop + (hit.size.y * -0.1f)));
                         ModeChange(Player.Mode.Run);
 
                         speed = 0f;
@@ -237,9 +237,9 @@ public class Player : MonoBehaviour
                 {
                     // 上昇時
 
-                    if ((top - centerBBottom) < 30f)
+                    if ((top - blockBottom) < 30f)
                     {
-                        hit.transform.SetLocalPositionY(centerBBottom + (hit.size.y * -0.9f));
+                        hit.transform.SetLocalPositionY(blockBottom + (hit.size.y * -0.9f));
                         speed = 0f;
                         isHitVertical = true;
                     }
@@ -257,18 +257,18 @@ public class Player : MonoBehaviour
                 {
                     // 右から左へ移動時
 
-                    if ((right - centerBLeft) < 30f)
+                    if ((right - blockLeft) < 30f)
                     {
-                        hit.transform.SetLocalPositionX(centerBLeft + (hit.size.x * -0.6f));
+                        hit.transform.SetLocalPositionX(blockLeft + (hit.size.x * -0.6f));
                     }
                 }
                 else
                 {
                     // 左から右へ移動時
 
-                    if ((centerBRight - left) < 30f)
+                    if ((blockRight - left) < 30f)
                     {
-                        hit.transform.SetLocalPositionX(centerBRight + (hit.size.x * 0.5f));
+                        hit.transform.SetLocalPositionX(blockRight + (hit.size.x * 0.5f));
                     }
                 }
 
