@@ -22,7 +22,7 @@ public class Score : MonoBehaviour
 
     #region 非公開変数
     // スコア
-    private double score = 0L;
+    private double score = 0.0;
     #endregion
 
 

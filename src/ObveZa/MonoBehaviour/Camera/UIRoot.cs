@@ -39,7 +39,7 @@ namespace ObveZa.MonoBehaviour.Camera {
 			// Camera-space span divided by design size, e.g. a 4.5 by 8 view over 9 by 16 gives
 			// 0.5 on both axes; z stays 1.
 			Vector.temporaryVector3.Set(Mathf.Abs(topLeft.x - rightBottom.x)/width, Mathf.Abs(topLeft.y - rightBottom.y)/height, 1f);
-			root.transform.localScale = ObveZa.Basic.Vector.temporaryVector3;
+			root.transform.localScale = Vector.temporaryVector3;
 		}
 	}
 }
